@@ -316,6 +316,7 @@ public class GameController : MonoBehaviour
     public void SwitchWeapon()
     {
         int _temp = this.m_player.GetComponent<WeaponController>().SwitchWeapon();
+        this.m_gameHUD.SetWeapon(_temp);
     }
 
     public void SwitchCamera(Action<int> p_callback = null)

@@ -223,6 +223,7 @@ public class GameHUD : MonoBehaviour {
 	}
 	
 	public void ReloadWeapon () {
+		StartCoroutine("Reloading");
 	}
 	
 	private IEnumerator Reloading () {
