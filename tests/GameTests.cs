@@ -64,7 +64,7 @@ public class GameTests
         Assert.Contains("audio: music paused", Do("MainUI ToggleSound"));
         string _restart = Capture(Program.Launch);
         Assert.Contains("audio: music paused", _restart);
-        Assert.DoesNotContain("music plays", _restart);
+        Assert.False(SoundController.Instance.GetComponent<AudioSource>().isPlaying);
         Assert.Contains("audio: music plays", Do("MainUI ToggleSound"));
         Assert.Contains("mute=0", Prefs());
     }
@@ -159,7 +159,7 @@ public class GameTests
         Assert.Contains("Enemy1 HP 75", _out);
         _out = View(Do("GameHUD Fire", "GameHUD Fire", "GameHUD Fire"));
         Assert.DoesNotContain("Enemy1", _out);
-        Assert.Contains("Explosion(Clone) at (0, 0, 20", _out);
+        Assert.Equal(10, GameObject.Find("Explosion(Clone)").GetComponent<Rigidbody>().velocity.z);
         Assert.Contains("Score \"250\"", _out);
         Assert.Contains("Kills \"1/5\"", _out);
         Assert.True(GameObject.Find("Enemy2").GetComponent<Rigidbody>().velocity.z > 10);
