@@ -31,10 +31,10 @@ public class GameTests
     // What the last action left on screen.
     private static string View(string p_output) { return p_output.Substring(p_output.LastIndexOf("\n\n") + 1); }
 
-    private static string Play(int p_level, string p_prefs = "")
+    private static void Play(int p_level, string p_prefs = "")
     {
         Launch(p_prefs);
-        return Do("MainUI Play", "click Level" + p_level, "MissionDescriptionUI PlayMission", "wait 0.1");
+        Do("MainUI Play", "click Level" + p_level, "MissionDescriptionUI PlayMission", "wait 0.1");
     }
 
     // Shoots down p_kills enemies with the missile and waits for the game over screen.
@@ -143,7 +143,6 @@ public class GameTests
         Assert.Equal(0, _plane.eulerAngles.z, 1);
         Do("tilt 0.5 -0.5", "wait 1");
         Assert.Equal(330, _plane.eulerAngles.z, 0);
-        _z = _plane.position.z;
         Do("tilt 0 -0.5", "hold W", "wait 3");
         _z = _plane.position.z;
         Do("wait 1");
