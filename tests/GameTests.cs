@@ -143,6 +143,11 @@ public class GameTests
         Assert.Equal(0, _plane.eulerAngles.z, 1);
         Do("tilt 0.5 -0.5", "wait 1");
         Assert.Equal(330, _plane.eulerAngles.z, 0);
+        PlayerController _control = _plane.GetComponent<PlayerController>();
+        _control.Active = false;
+        Do("wait 1");
+        Assert.Equal(330, _plane.eulerAngles.z, 0);
+        _control.Active = true;
         Do("tilt 0 -0.5", "hold W", "wait 3");
         _z = _plane.position.z;
         Do("wait 1");
@@ -165,6 +170,11 @@ public class GameTests
         _out = View(Do("Enemy2 ApplyDamage 100"));
         Assert.DoesNotContain("Enemy2", _out);
         Assert.Contains("Score \"250\"", _out);
+        GameObject _player = GameObject.Find("Player");
+        DamageManager _enemy = GameObject.Find("Enemy3").GetComponent<DamageManager>();
+        _enemy.ApplyDamage(100, _player);
+        _enemy.ApplyDamage(100, _player);
+        Assert.Contains("Kills \"2/5\"", Do("wait 0.1"));
     }
 
     [Fact]
@@ -296,7 +306,9 @@ public class GameTests
         _out = Do("GameHUD ResumeGame");
         Assert.Contains("analytics: screen play3", _out);
         Assert.Contains("PauseButton", _out);
-        Assert.EndsWith("\nUI\n  MainUI\n----\n", Do("GameHUD PauseGame", "GameHUD ReturnToMain", "wait 0.1"));
+        _out = Do("GameHUD PauseGame", "GameHUD ReturnToMain", "wait 0.1");
+        Assert.EndsWith("\nUI\n  MainUI\n----\n", _out);
+        Assert.False(AudioListener.pause);
     }
 
     [Fact]

@@ -9,8 +9,8 @@ public class DamageManager : MonoBehaviour {
 
     public void ApplyDamage(int damage, GameObject killer)
     {
-        // Hits are ignored once HP has gone negative.
-        if (HP < 0.0f) { return; }
+        // Hits are ignored once HP is gone.
+        if (HP <= 0.0f) { return; }
 
         if(HitSound.Length > 0)
             AudioSource.PlayClipAtPoint( HitSound[Random.Range(0, HitSound.Length)] , transform.position);

@@ -117,8 +117,10 @@ public class GameController : MonoBehaviour
         m_uiController.SetBlocker(true);
         AsyncOperation _loadScene = Application.LoadLevelAsync("MainMenu");
         yield return _loadScene;        
-        // Resets the scale left at 0 by a pause or by ReturnToMain, before the menu UI is shown.
+        // Resets the scale left at 0 and the audio left paused by a pause or by ReturnToMain,
+        // before the menu UI is shown.
         Time.timeScale = 1f;
+        AudioListener.pause = false;
         SoundController.Instance.GetComponent<AudioListener>().enabled = true;
         m_uiController.SetBlocker(false);
         ProcessGameState();

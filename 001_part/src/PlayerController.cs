@@ -7,7 +7,7 @@ public class PlayerController : MonoBehaviour {
     FlightSystem flight = null;
 
 	// Use this for initialization
-	void OnAwake(){
+	void Awake(){
 		Application.targetFrameRate = 60;
 	}
 	void Start () {
@@ -30,6 +30,8 @@ public class PlayerController : MonoBehaviour {
 	bool leftpressed = false, rightpressed = false, firepressed = false;
 	int i = 0, j = 0;	
 	void FixedUpdate () {
+		if (!flight || !Active)
+			return;
 		// Holding the device at -0.5 on y is neutral. The value is doubled and clamped, so -0.25
 		// gives 0.5.
 		float y = Input.acceleration.y + 0.5f;

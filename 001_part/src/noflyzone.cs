@@ -30,23 +30,23 @@ public class noflyzone : MonoBehaviour
 		// Needs at least five walls. Wall 0 warns from 2600 units away, the others from 500.
 		float distance = Vector3.Distance(walls[0].position, transform.position);
 		if (distance < 2600)
-			GUI.Label(new Rect(originalWid/2 - x1, originalWid/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
+			GUI.Label(new Rect(originalWid/2 - x1, originalHeig/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
 
 		float distance1 = Vector3.Distance(walls[1].position, transform.position);
 		if (distance1 < 500)
-			GUI.Label(new Rect(originalWid/2 - x1, originalWid/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
+			GUI.Label(new Rect(originalWid/2 - x1, originalHeig/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
 
 		float distance2 = Vector3.Distance(walls[2].position, transform.position);
 		if (distance2 < 500)
-			GUI.Label(new Rect(originalWid/2 - x1, originalWid/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
+			GUI.Label(new Rect(originalWid/2 - x1, originalHeig/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
 
 		float distance3 = Vector3.Distance(walls[3].position, transform.position);
 		if (distance3 < 500)
-			GUI.Label(new Rect(originalWid/2 - x1, originalWid/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
+			GUI.Label(new Rect(originalWid/2 - x1, originalHeig/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
 
 		float distance4 = Vector3.Distance(walls[4].position, transform.position);
 		if (distance4 < 500)
-			GUI.Label(new Rect(originalWid/2 - x1, originalWid/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
+			GUI.Label(new Rect(originalWid/2 - x1, originalHeig/2 - y1, 100, 100), "NO FLY ZONE AHEAD", textstyle);
 
 		// Restore the saved matrix so later GUI drawing is not scaled.
 		GUI.matrix = svMat;
