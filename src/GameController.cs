@@ -317,8 +317,7 @@ public class GameController : MonoBehaviour
 
     public void SwitchWeapon()
     {
-        int _temp = this.m_player.GetComponent<WeaponController>().SwitchWeapon();
-        this.m_gameHUD.SetWeapon(_temp);
+        this.m_gameHUD.SetWeapon(this.m_player.GetComponent<WeaponController>().SwitchWeapon());
     }
 
     public void SwitchCamera(Action<int> p_callback = null)

@@ -51,7 +51,7 @@ public class GameHUD : MonoBehaviour {
 		m_surviveTime = m_currentMission.goal.survive;
 		// A survive goal of zero counts as already met, so Update never reports survival success
 		// for missions without one.
-		m_surviveTimeSuccess = m_surviveTime == 0 ? true : false;
+		m_surviveTimeSuccess = m_surviveTime == 0;
 
 		// All weapons are hidden first, so SetWeapon(0) leaves exactly one visible even if a
 		// previous run ended on another weapon.
@@ -105,8 +105,7 @@ public class GameHUD : MonoBehaviour {
 			// Example: 125.7 seconds gives minutes 2 and seconds 5, shown as "02:05".
 			int minutes = Mathf.FloorToInt(m_runningTime/60f);
 			int seconds = Mathf.FloorToInt (m_runningTime - minutes * 60);
-			string s_time = string.Format ("{0:00}:{1:00}", minutes, seconds);
-			m_survivalTimeText.text = s_time;
+			m_survivalTimeText.text = string.Format ("{0:00}:{1:00}", minutes, seconds);
 		}
 
 		// The flag makes SurviveTimeSuccess fire only once, on the first frame the running time

@@ -64,8 +64,7 @@ public class GameOverUI : MonoBehaviour {
 		// Example: 75.4 seconds survived shows as "01:15".
 		int minutes = Mathf.FloorToInt(p_goalScore.survive/60f);
 		int seconds = Mathf.FloorToInt (p_goalScore.survive - minutes * 60);
-		string s_time = string.Format ("{0:00}:{1:00}", minutes, seconds);
-		m_survivalTimeText.text = s_time;
+		m_survivalTimeText.text = string.Format ("{0:00}:{1:00}", minutes, seconds);
 	}
 
 	private void ShowButtons () {

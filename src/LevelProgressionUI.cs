@@ -44,7 +44,7 @@ public class LevelProgressionUI : MonoBehaviour {
 
 	private IEnumerator Init () {
 	 	// Waits one frame so GameController.Instance exists before progress is read.
-	 	yield return null; // wait for GameController.Instance to load
+	 	yield return null;
 		m_isInitted = true;
 		m_levelProgress = GameController.Instance.LevelProgress;
 		// First activate all GameObjects first

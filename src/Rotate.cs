@@ -11,7 +11,7 @@ public class Rotate : MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        ((Component)this).transform.Rotate(speed * UnityEngine.Random.Range(0, 1f));
+        transform.Rotate(speed * UnityEngine.Random.Range(0, 1f));
     }
 
     /// <summary>
@@ -19,6 +19,6 @@ public class Rotate : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        ((Component)this).transform.Rotate(speed * Time.deltaTime);
+        transform.Rotate(speed * Time.deltaTime);
     }
 }
