@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job is driven the way a player drives it: through the example's scenes and typed actions.
+// The game is driven the way a player drives it: through the example's scenes and typed actions.
 public class GameTests
 {
     // Starts the example with the given saved prefs ("key=value" lines; none by default).
@@ -362,7 +362,7 @@ public class GameTests
         Assert.Equal(-1, Vector3.Dot(_starUp, _star.rotation * Vector3.up), 1);
     }
 
-    // Job 19: a component no scene uses, built as a scene would hold it.
+    // A component no scene uses, built as a scene would hold it.
     [Fact]
     public void GunnerTurnsToTargetReloadsAndDies()
     {
@@ -382,7 +382,7 @@ public class GameTests
         Assert.True(_animation.IsPlaying("death"));
     }
 
-    // Job 20: the same, for the score keeper and the menu it switches.
+    // The same, for the score keeper and the menu it switches.
     [Fact]
     public void ScoreKeeperCountsAndSwitchesMenuTwoSecondsAfterGameOver()
     {
